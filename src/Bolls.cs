@@ -116,7 +116,7 @@ namespace jamProject {
 
             if (size.X >= 0.75f)
 
-                for (int i = y - 6; i <= y; i++) {
+                for (int i = y - 6; i <= y && !newBolls; i++) {
 
                     if (x >= 0 && x < game.xGrid && i >= 0 && i < game.yGrid)
 
@@ -142,8 +142,8 @@ namespace jamProject {
 
                                     }
 
-                            // Nothing breaks out of the loop. Each touched cell in both scans
-                            // scores again and replays the sounds during the same update.
+                            // The bubble pops here: newBolls ends both scans, so a touch
+                            // scores and plays its sounds once.
                             newBolls = true;
 
                             // The sound is placed relative to the fixed point (683,384).
@@ -161,7 +161,7 @@ namespace jamProject {
 
             if (size.X >= 0.75f)
 
-                for (int i = x - 6; i <= x; i++) {
+                for (int i = x - 6; i <= x && !newBolls; i++) {
 
                     if (i >= 0 && i < game.xGrid && y >= 0 && y < game.yGrid)
 
