@@ -62,7 +62,7 @@ namespace jamProject {
             // Random size runs from 0.5 to 2.9 in steps of 0.1.
             if (size == Vector2.Zero) this.size = new Vector2(r.Next(5, 30) / 10f); else this.size = size;
 
-            if (this.size.X >= 1) depth = 0.6f; else if (this.size.X < 1) depth = 0.4f;
+            if (this.size.X >= 1) depth = 0.6f; else depth = 0.4f;
 
             // A nonzero velocity argument scales the base drift per component, so (2,1) gives
             // (-20,-2).
