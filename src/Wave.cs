@@ -35,11 +35,9 @@ namespace jamProject
         /// </summary>
         public Wave(Game1 game, Texture2D txt, int x)
         {
-            Random random = new Random();
-
             this.txt = txt;
             rame = new Rectangle(0, 0, txt.Width, txt.Height);
-            pos = new Vector2((int)(-1000), (int)(0));
+            pos = new Vector2(-1000, 0);
             this.x = x;
 
             origin = new Vector2(0f, 0f);
