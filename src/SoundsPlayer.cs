@@ -9,7 +9,7 @@ namespace jamProject
     public static class SoundsPlayer
     {
         public static List<SoundEffectTest> sound = new List<SoundEffectTest>();
-        private static List<float[]> sS = new List<float[]>();
+        private static List<float[]> queue = new List<float[]>();
         /// <summary>
         /// Pairs a lookup name with a loaded effect; several entries can share a name, and one of
         /// them is chosen at random.
@@ -50,7 +50,7 @@ namespace jamProject
             sound.Add(new SoundEffectTest("syharik", game.Content.Load<SoundEffect>("Sounds/garbage1")));
             sound.Add(new SoundEffectTest("bumaga", game.Content.Load<SoundEffect>("Sounds/garbage2")));
         }
-        public static void SendOnServer(Game1 game, string named, Vector2 posSound, int rPitch = 0, float volumeF = 1)
+        public static void PlayHeardFromCentre(Game1 game, string named, Vector2 posSound, int rPitch = 0, float volumeF = 1)
         {
             // Sounds are heard from the screen centre, 683 by 384 on a 1366 by 768 view.
             Vector2 cameraPos = new Vector2(683, 384);
@@ -62,13 +62,13 @@ namespace jamProject
             float volume = 0, pitch = new Random().Next(-rPitch, rPitch) / 10f;
 
             float pan = 0;
-            float pM = 683;
+            float maxDistance = 683;
 
             // Volume falls linearly to 0 at 683 pixels; at 341 pixels away it is about 0.5 times
             // volumeF.
-            volume = (pM - ((int)Vector2.Distance(new Vector2(cameraPos.X, cameraPos.Y), new Vector2(posSound.X, posSound.Y)))) / pM * volumeF;
+            volume = (maxDistance - ((int)Vector2.Distance(cameraPos, posSound))) / maxDistance * volumeF;
             // Pan reaches full left or right 341.5 pixels from centre.
-            pan = ((posSound.X - cameraPos.X) / (pM/2));
+            pan = ((posSound.X - cameraPos.X) / (maxDistance/2));
 
             if (pan < -1) { pan = -1; } else if (pan > 1) { pan = 1; }
             if (volume > 0)
@@ -77,7 +77,7 @@ namespace jamProject
                 {
                     if (sound[i].named == named)
                     {
-                        if (((int)Vector2.Distance(new Vector2(cameraPos.X, cameraPos.Y), new Vector2(posSound.X, posSound.Y))) <= pM)
+                        if (((int)Vector2.Distance(cameraPos, posSound)) <= maxDistance)
                         {
                             soundIs.Add(i);
                         }
@@ -89,7 +89,7 @@ namespace jamProject
                 int j = new Random().Next(soundIs.Count());
                 float[] s = new float[] { soundIs[j], volume, pitch, pan };
                 // At most six sounds wait per flush; any others are dropped.
-                if (sS.Count() < 6) { sS.Add(s); }
+                if (queue.Count() < 6) { queue.Add(s); }
             }
         }
         /// <summary>
@@ -98,14 +98,14 @@ namespace jamProject
         /// </summary>
         public static void PlayAllS(Game1 game, GameTime gameTime)
         {
-            int count = sS.Count();
+            int count = queue.Count();
             for (int i = 0; i < count; i++)
             {
-                if (sS.Count() > 0)
+                if (queue.Count() > 0)
                 {
-                    float[] s = sS[i];
+                    float[] s = queue[i];
                     sound[(int)s[0]].Play(game.allVolume * s[1], s[2], s[3]);
-                    sS.RemoveAt(i); i -= 1;
+                    queue.RemoveAt(i); i -= 1;
                 }
             }
         }

@@ -113,20 +113,20 @@ public class GameTests
     [Fact]
     public void SoundsQueueByDistanceAndSidePlayAtMostSixAndEmptyTheQueue()
     {
-        List<float[]> queue = (List<float[]>)typeof(SoundsPlayer).GetField("sS", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        List<float[]> queue = (List<float[]>)typeof(SoundsPlayer).GetField("queue", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         float[][] queued = null;
         Play g = new Play((g, f) =>
         {
             if (f == 1)
             {
-                SoundsPlayer.SendOnServer(g, "bulk", new Vector2(683, 384));
-                SoundsPlayer.SendOnServer(g, "bulk", new Vector2(883, 384));
-                SoundsPlayer.SendOnServer(g, "butilka", new Vector2(283, 384));
-                SoundsPlayer.SendOnServer(g, "syharik", new Vector2(683, 384));
-                SoundsPlayer.SendOnServer(g, "bulk", new Vector2(1383, 384));
-                SoundsPlayer.SendOnServer(g, "bumaga", new Vector2(683, 384));
-                SoundsPlayer.SendOnServer(g, "bulk", new Vector2(683, 384));
-                SoundsPlayer.SendOnServer(g, "bulk", new Vector2(683, 384));
+                SoundsPlayer.PlayHeardFromCentre(g, "bulk", new Vector2(683, 384));
+                SoundsPlayer.PlayHeardFromCentre(g, "bulk", new Vector2(883, 384));
+                SoundsPlayer.PlayHeardFromCentre(g, "butilka", new Vector2(283, 384));
+                SoundsPlayer.PlayHeardFromCentre(g, "syharik", new Vector2(683, 384));
+                SoundsPlayer.PlayHeardFromCentre(g, "bulk", new Vector2(1383, 384));
+                SoundsPlayer.PlayHeardFromCentre(g, "bumaga", new Vector2(683, 384));
+                SoundsPlayer.PlayHeardFromCentre(g, "bulk", new Vector2(683, 384));
+                SoundsPlayer.PlayHeardFromCentre(g, "bulk", new Vector2(683, 384));
                 queued = queue.ToArray();
             }
             return f < 2;
