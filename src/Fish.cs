@@ -10,7 +10,7 @@ using System.Linq;
 namespace jamProject
 {
     /// <summary>
-    /// One fish sprite, used both for the player (y == 0) and for the drifting fish; the player
+    /// One fish sprite, used both for the player (number 0) and for the drifting fish; the player
     /// also owns the slow-time colour picker.
     /// </summary>
     public class Fish
@@ -35,7 +35,7 @@ namespace jamProject
         public float clrF = 0;
         float jump = 0;
         float speed = 0;
-        float speed2 = 1;
+        float sinkScale = 1;
 
         public float hp = 100;
         public int iClick = 0;
@@ -50,12 +50,12 @@ namespace jamProject
         Vector2 startCursor;
         Vector2 posM;
 
-        int y = 0;
+        int number = 0;
 
         int oldMode = 0;
         int newMode;
 
-        public Fish(Texture2D txt, Texture2D txtClrChange, Vector2 pos, int y)
+        public Fish(Texture2D txt, Texture2D txtClrChange, Vector2 pos, int number)
         {
             this.txt = txt;
             this.txtClrChange = txtClrChange;
@@ -69,12 +69,12 @@ namespace jamProject
             rotation = 5.75958653f;
 
             mStatePast = Mouse.GetState();
-            this.y = y;
+            this.number = number;
 
             int mode = new Random().Next(5);
 
             // Only the player gets an eye frame, taken from the third 256-pixel row of the sheet.
-            if (y == 0) 
+            if (number == 0) 
             { 
                 rameEye = rame;
                 rameEye.Y = 512;
@@ -87,7 +87,7 @@ namespace jamProject
         public void UpdatePlayer(Game1 game)
         {
             if (speed > 0 ) { speed /= 4f; }
-            speed2 = 1;
+            sinkScale = 1;
 
             // Six counted clicks start the game; the first three each wait for game.fClrText to
             // reach 1, which it is then reset from.
@@ -128,7 +128,7 @@ namespace jamProject
             // floor of 0.2 and halves the player's sink rate.
             if (Mouse.GetState().LeftButton == ButtonState.Pressed && Score >= 10 && hp > 0)
             {
-                speed2 = 0.5f;
+                sinkScale = 0.5f;
                 if (game.GameSpeed > 0.2f) { game.GameSpeed -= 0.015f; } else { game.GameSpeed = 0.2f; }
                 posM = new Vector2(Mouse.GetState().X, Mouse.GetState().Y);
 
@@ -166,7 +166,7 @@ namespace jamProject
             {
                 // Sinking is about 2.03 pixels a frame at full speed, scaled by the slowdown; the
                 // fish stops sinking at Y 618.
-                pos.Y += (75f/37f) * speed2 * game.GameSpeed;
+                pos.Y += (75f/37f) * sinkScale * game.GameSpeed;
             }
 
 
@@ -235,7 +235,7 @@ namespace jamProject
                         game.clrsBackgr[i] * scale, (MathHelper.TwoPi / 3) * i, new Vector2(7, txtClrChange.Height / 2), scaleCl, SpriteEffects.None, 0.900f);
             }
         }
-        public void Draw(Game1 game, GameTime gameTIme, SpriteBatch spriteBatch, float depth)
+        public void Draw(Game1 game, GameTime gameTime, SpriteBatch spriteBatch, float depth)
         {
             if (!openRot)
             {
